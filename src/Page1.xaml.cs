@@ -42,11 +42,17 @@ namespace WpfGA
             DrawCities();
             if (Cities.Count > 1)
             {
-                // Convert throws on text that is not a number, and mutationP is parsed with the
-                // current culture's decimal separator.
-                int populationSize = Convert.ToInt32(tbPopulationSize.Text);
-                int iterations = Convert.ToInt32(tbIterations.Text);
-                double mutationP = Convert.ToDouble(tbMutationP.Text);
+                // Text that is not a number, or a population of fewer than one route, is reported
+                // instead of run; mutationP is parsed with the current culture's decimal separator.
+                int populationSize, iterations;
+                double mutationP;
+                if (!int.TryParse(tbPopulationSize.Text, out populationSize) || populationSize < 1
+                    || !int.TryParse(tbIterations.Text, out iterations)
+                    || !double.TryParse(tbMutationP.Text, out mutationP))
+                {
+                    MessageBox.Show("Параметры должны быть числами, размер популяции не меньше 1");
+                    return;
+                }
 
                 string crossoverType = cbCrossoverType.Text;
 
